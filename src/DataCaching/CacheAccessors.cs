@@ -52,18 +52,16 @@ namespace Torrimex.Navsuite.DataCaching
         public override void Access(DataTable table)
         {
             DataRow row = table.Rows.Find(_keys);
-            if (row != null)
+            if (row == null)
             {
-                SetValues(row, _values);
-                return;
-            }
-            row = table.NewRow();
-            for (int i = 0; i < _keys.Length; i++)
-            {
-                row[table.PrimaryKey[i]] = _keys[i];
+                row = table.NewRow();
+                for (int i = 0; i < _keys.Length; i++)
+                {
+                    row[table.PrimaryKey[i]] = _keys[i];
+                }
+                table.Rows.Add(row);
             }
             SetValues(row, _values);
-            table.Rows.Add(row);
         }
     }
 
