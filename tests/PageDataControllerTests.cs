@@ -73,6 +73,9 @@ public class PageDataControllerTests
         Assert.Equal("", _pages.GetPageTitle("NS'7"));
         Assert.Null(_pages.GetPageDisplayType("NS'7"));
         Assert.Empty(_pages.GetPageApplications("NS'7"));
+        _pages.SavePage("NS5", null, "Anchor", true, new List<ApplicationType?> { null }, new List<string> { "" });
+        Assert.Null(_pages.GetPageDisplayType("NS5"));
+        Assert.Equal(new List<ApplicationType?> { null }, _pages.GetPageApplications("NS5"));
     }
 
     [Fact]

@@ -241,7 +241,7 @@ namespace Torrimex.Navsuite.Common
             lock(this)
             {
                 DataRow[] pageDRows = _pageData.Tables["Page"].Select(PAGE_ID + " = '" + QuoteFilterValue(pageID) + "'");
-                if(pageDRows.Length > 0)
+                if(pageDRows.Length > 0 && pageDRows[0][DISPLAY_TYPE].ToString().Length > 0)
                     return (DisplayType)System.Enum.Parse(typeof(DisplayType), pageDRows[0][DISPLAY_TYPE].ToString());
                 return null;
             }
@@ -259,7 +259,8 @@ namespace Torrimex.Navsuite.Common
                     //add all the pane application strings to return array
                     foreach(DataRow paneDRow in paneDRows)
                     {
-                        returnPaneApps.Add((ApplicationType)System.Enum.Parse(typeof(ApplicationType), paneDRow["PaneApplication"].ToString()));
+                        string paneApplication = paneDRow["PaneApplication"].ToString();
+                        returnPaneApps.Add(paneApplication.Length == 0 ? (ApplicationType?)null : (ApplicationType)System.Enum.Parse(typeof(ApplicationType), paneApplication));
                     }
                 }
                 return returnPaneApps;
