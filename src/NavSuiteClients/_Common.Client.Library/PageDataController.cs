@@ -195,7 +195,7 @@ namespace Torrimex.Navsuite.Common
             lock (this)
             {
                 // ascending is the default sort order
-                DataRow[] pageDRows = _pageData.Tables["Page"].Select(PAGE_ID + " LIKE '" + _pageKey + "%'", "PageID");
+                DataRow[] pageDRows = _pageData.Tables["Page"].Select(PAGE_ID + " LIKE '" + _pageKey + "%'", PAGE_ID);
                 IDictionary returnPages = new ListDictionary();
 
                 if (pageDRows.Length > 0)
